@@ -43,8 +43,9 @@ namespace UptimeMonitor
                 DateTime now = DateTime.Now;
                 double expected = double.Parse(File.ReadAllText("/proc/uptime").Split(' ')[0], CultureInfo.InvariantCulture);
 
-                Match m = Regex.Match(Field(form, "_uptimeText"), @"^(?:(\d+)d  )?(\d\d)h (\d\d)m (\d\d)s$");
-                Assert.True(m.Success, Field(form, "_uptimeText"));
+                string uptime = Field(form, "_uptimeText");
+                Match m = Regex.Match(uptime, @"^(?:(\d+)d  )?(\d\d)h (\d\d)m (\d\d)s$");
+                Assert.True(m.Success, uptime);
                 int days = m.Groups[1].Success ? int.Parse(m.Groups[1].Value) : 0;
                 int hh = int.Parse(m.Groups[2].Value), mm = int.Parse(m.Groups[3].Value), ss = int.Parse(m.Groups[4].Value);
                 Assert.True(hh < 24 && mm < 60 && ss < 60);
