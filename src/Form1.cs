@@ -29,10 +29,10 @@ namespace UptimeMonitor
         // ── GDI+ objects (allocated once, reused every paint) ──
         private readonly SolidBrush _faceBrush = new SolidBrush(Color.FromArgb(30, 30, 46));
         private readonly Pen _rimPen = new Pen(Color.FromArgb(137, 180, 250), 5f);
-        private readonly Pen _tickPen = new Pen(Color.FromArgb(108, 112, 134), 3.2142856f);
-        private readonly Pen _hourPen = new Pen(Color.FromArgb(205, 214, 244), 7.5f) { StartCap = LineCap.Round, EndCap = LineCap.Round };
-        private readonly Pen _minPen = new Pen(Color.FromArgb(166, 227, 161), 5.625f) { StartCap = LineCap.Round, EndCap = LineCap.Round };
-        private readonly Pen _secPen = new Pen(Color.FromArgb(243, 139, 168), 4.090909f) { StartCap = LineCap.Round, EndCap = LineCap.Round };
+        private readonly Pen _tickPen = new Pen(Color.FromArgb(108, 112, 134), R / 14f);
+        private readonly Pen _hourPen = new Pen(Color.FromArgb(205, 214, 244), R / 6f) { StartCap = LineCap.Round, EndCap = LineCap.Round };
+        private readonly Pen _minPen = new Pen(Color.FromArgb(166, 227, 161), R / 8f) { StartCap = LineCap.Round, EndCap = LineCap.Round };
+        private readonly Pen _secPen = new Pen(Color.FromArgb(243, 139, 168), R / 11f) { StartCap = LineCap.Round, EndCap = LineCap.Round };
         private readonly SolidBrush _dotBrush = new SolidBrush(Color.FromArgb(205, 214, 244));
         private readonly Pen _sepPen = new Pen(Color.FromArgb(49, 50, 68), 1f);
         private readonly Font _titleFont = new Font("Segoe UI", 10f, FontStyle.Bold);
