@@ -10,11 +10,11 @@ namespace UptimeMonitor
     public class Form1 : Form
     {
         // Clock geometry — client coordinates
-        private const float Cx = 65f;
         /// <summary>
         /// The centre and radius put the face at 20..110 on both axes, so the text column starting
         /// near x=132 clears the clock and its rim.
         /// </summary>
+        private const float Cx = 65f;
         private const float Cy = 65f;
         private const float R = 45f; // outer radius
 
