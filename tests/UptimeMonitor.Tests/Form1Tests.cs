@@ -10,8 +10,8 @@ using Xunit;
 namespace UptimeMonitor
 {
     /// <summary>
-    /// One test a job, each through a Form1 made the way Program makes it. The forms share one
-    /// class so that they are never made on two threads at once.
+    /// One test for each thing the window does, each through a Form1 made the way Program makes
+    /// it. The forms share one class so that they are never made on two threads at once.
     /// </summary>
     public class Form1Tests
     {
